@@ -77,17 +77,25 @@ internal unsafe partial class Module
 			else if (Module.timeGetTime() - last >= 16u)
 			{
 				last = Module.timeGetTime();
-				Module.UpdateStarting(starting);
-				IDirect3DDevice9* device = Module.lpD3DDevice;
-				// Clear (slot 43) the target to black, then BeginScene (41), EndScene (42), Present (17).
-				((delegate* unmanaged[Stdcall]<IDirect3DDevice9*, uint, void*, uint, uint, float, uint, int>)(*(int*)(*(int*)device + 172)))(device, 0u, null, 1u, 4278190080u, 1f, 0u);
-				((delegate* unmanaged[Stdcall]<IDirect3DDevice9*, int>)(*(int*)(*(int*)device + 164)))(device);
-				Module.DrawStarting(starting);
-				((delegate* unmanaged[Stdcall]<IDirect3DDevice9*, int>)(*(int*)(*(int*)device + 168)))(device);
-				((delegate* unmanaged[Stdcall]<IDirect3DDevice9*, void*, void*, HWND__*, void*, int>)(*(int*)(*(int*)device + 68)))(device, null, null, null, null);
+				Module.RunStartingFrame(starting);
 			}
 		}
 		return 0;
+	}
+
+	/// <summary>
+	/// One frame of the title: its update, then its drawing in a scene on a cleared target.
+	/// </summary>
+	public static void RunStartingFrame(Starting* starting)
+	{
+		Module.UpdateStarting(starting);
+		IDirect3DDevice9* device = Module.lpD3DDevice;
+		// Clear (slot 43) the target to black, then BeginScene (41), EndScene (42), Present (17).
+		((delegate* unmanaged[Stdcall]<IDirect3DDevice9*, uint, void*, uint, uint, float, uint, int>)(*(int*)(*(int*)device + 172)))(device, 0u, null, 1u, 4278190080u, 1f, 0u);
+		((delegate* unmanaged[Stdcall]<IDirect3DDevice9*, int>)(*(int*)(*(int*)device + 164)))(device);
+		Module.DrawStarting(starting);
+		((delegate* unmanaged[Stdcall]<IDirect3DDevice9*, int>)(*(int*)(*(int*)device + 168)))(device);
+		((delegate* unmanaged[Stdcall]<IDirect3DDevice9*, void*, void*, HWND__*, void*, int>)(*(int*)(*(int*)device + 68)))(device, null, null, null, null);
 	}
 
 	/// <summary>
