@@ -47,8 +47,8 @@ public unsafe class MeshTests
 	// A container with materials whose diffuse red is 0.5 for the first, 1 for the next.
 	private static _D3DXMESHCONTAINER* Container(_D3DXFRAME* frame, ID3DXMesh* mesh, void* skinInfo, uint materials)
 	{
-		_D3DXMESHCONTAINER* container = (_D3DXMESHCONTAINER*)Module.@new(40u);
-		Module.memset(container, 0, 40u);
+		_D3DXMESHCONTAINER* container = (_D3DXMESHCONTAINER*)Module.@new((uint)sizeof(D3DXMESHCONTAINER_DERIVED));
+		Module.memset(container, 0, (uint)sizeof(D3DXMESHCONTAINER_DERIVED));
 		*(ID3DXMesh**)((nint)container + 8) = mesh;
 		float* material = (float*)Module.NewArray(materials * 72u);
 		Module.memset(material, 0, materials * 72u);
