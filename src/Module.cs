@@ -930,13 +930,14 @@ internal unsafe partial class Module
 	}
 
 	/// <summary>
-	/// Any format block from an earlier open is freed first, so the same reader can be reopened on
-	/// another file without leaking.
+	/// The file and format block of an earlier open are closed and freed first, so the same reader
+	/// can be reopened on another file without leaking.
 	/// </summary>
 	public static int OpenWaveSoundRead(CWaveSoundRead* self, sbyte* strFilename)
 	{
 		if (*((int*)self) != 0)
 		{
+			Module.CloseWaveSoundRead(self);
 			Module.delete(*(tWAVEFORMATEX**)self);
 			*((int*)self) = 0;
 		}

@@ -35,11 +35,14 @@ public unsafe class WaveTests
 		return bytes;
 	}
 
-	private static int Open(CWaveSoundRead* reader, byte[] file)
+	private static int Open(CWaveSoundRead* reader, byte[] file, string path = null, bool construct = true)
 	{
-		string path = Path.GetTempFileName();
+		path = path ?? Path.GetTempFileName();
 		File.WriteAllBytes(path, file);
-		Module.ConstructWaveSoundRead(reader);
+		if (construct)
+		{
+			Module.ConstructWaveSoundRead(reader);
+		}
 		fixed (byte* name = Module.Ansi(path))
 		{
 			return Module.OpenWaveSoundRead(reader, (sbyte*)name);
@@ -68,13 +71,17 @@ public unsafe class WaveTests
 	{
 		CWaveSoundRead reader;
 		byte[] file = Wave(1, null, 10001);
-		Assert.Equal(0, Open(&reader, file));
+		string path = Path.GetTempFileName();
+		Assert.Equal(0, Open(&reader, file, path));
 		tWAVEFORMATEX* format = *(tWAVEFORMATEX**)&reader;
 		Assert.Equal(new byte[] { 1, 0, 1, 0, 64, 31, 0, 0, 64, 31, 0, 0, 1, 0, 8, 0, 0, 0 }, Bytes(format, 18));
 		byte[] data = file.Skip(file.Length - 10002).Take(10001).ToArray();
 		Assert.Equal(data, ReadAll(&reader, 3000u));
 		Assert.Equal(0, Module.ResetWaveSoundRead(&reader));
 		Assert.Equal(data, ReadAll(&reader, 4096u));
+		// Opened again on another file, the reader lets go of the first one.
+		Assert.Equal(0, Open(&reader, Wave(1, null, 10), null, false));
+		File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
 		Module.DestroyWaveSoundRead(&reader);
 		Assert.Equal(0, *(int*)&reader);
 	}
