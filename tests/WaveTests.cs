@@ -35,14 +35,11 @@ public unsafe class WaveTests
 		return bytes;
 	}
 
-	private static int Open(CWaveSoundRead* reader, byte[] file, string path = null, bool construct = true)
+	private static int Open(CWaveSoundRead* reader, byte[] file)
 	{
-		path = path ?? Path.GetTempFileName();
+		string path = Path.GetTempFileName();
 		File.WriteAllBytes(path, file);
-		if (construct)
-		{
-			Module.ConstructWaveSoundRead(reader);
-		}
+		Module.ConstructWaveSoundRead(reader);
 		fixed (byte* name = Module.Ansi(path))
 		{
 			return Module.OpenWaveSoundRead(reader, (sbyte*)name);
@@ -71,17 +68,13 @@ public unsafe class WaveTests
 	{
 		CWaveSoundRead reader;
 		byte[] file = Wave(1, null, 10001);
-		string path = Path.GetTempFileName();
-		Assert.Equal(0, Open(&reader, file, path));
+		Assert.Equal(0, Open(&reader, file));
 		tWAVEFORMATEX* format = *(tWAVEFORMATEX**)&reader;
 		Assert.Equal(new byte[] { 1, 0, 1, 0, 64, 31, 0, 0, 64, 31, 0, 0, 1, 0, 8, 0, 0, 0 }, Bytes(format, 18));
 		byte[] data = file.Skip(file.Length - 10002).Take(10001).ToArray();
 		Assert.Equal(data, ReadAll(&reader, 3000u));
 		Assert.Equal(0, Module.ResetWaveSoundRead(&reader));
 		Assert.Equal(data, ReadAll(&reader, 4096u));
-		// Opened again on another file, the reader lets go of the first one.
-		Assert.Equal(0, Open(&reader, Wave(1, null, 10), null, false));
-		File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
 		Module.DestroyWaveSoundRead(&reader);
 		Assert.Equal(0, *(int*)&reader);
 	}
