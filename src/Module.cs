@@ -1209,14 +1209,14 @@ internal unsafe partial class Module
 	/// </summary>
 	public static void UpdateStarting(Starting* self)
 	{
-		Module.sm((CSound*)((nint)self + 184));
+		Module.UpdateSound((CSound*)((nint)self + 184));
 		switch (*((int*)self + 3))
 		{
 		case 0:
-			Module.ug(self);
+			Module.UpdateLogoFadeIn(self);
 			break;
 		case 1:
-			Module.uh(self);
+			Module.UpdateLogoHold(self);
 			break;
 		case 2:
 			*((int*)self + 19) = *((int*)self + 19) + 5;
@@ -1230,7 +1230,7 @@ internal unsafe partial class Module
 			}
 			break;
 		case 3:
-			Module.ui(self);
+			Module.UpdateTitle(self);
 			break;
 		case 4:
 			*((int*)self + 19) = *((int*)self + 19) + 5;
@@ -1239,7 +1239,7 @@ internal unsafe partial class Module
 			if (*((int*)self + 19) > 255)
 			{
 				*((int*)self + 19) = 255;
-				*((int*)self + 2) = Module.oq;
+				*((int*)self + 2) = Module.NextScene;
 			}
 			break;
 		}
@@ -1254,19 +1254,19 @@ internal unsafe partial class Module
 		switch (*((int*)self + 3))
 		{
 		case 0:
-			Module.uj(self);
+			Module.DrawLogoFadeIn(self);
 			break;
 		case 1:
-			Module.uk(self);
+			Module.DrawLogo(self);
 			break;
 		case 2:
-			Module.uk(self);
+			Module.DrawLogo(self);
 			break;
 		case 3:
-			Module.ul(self);
+			Module.DrawTitle(self);
 			break;
 		case 4:
-			Module.ul(self);
+			Module.DrawTitle(self);
 			break;
 		}
 	}

@@ -15,7 +15,7 @@ internal unsafe partial class Module
 	/// <summary>
 	/// The id of the scene that follows the title; 0 in Starting means the title goes on.
 	/// </summary>
-	public static int oq = 1;
+	public static int NextScene = 1;
 
 	[UnmanagedFunctionPointer(CallingConvention.StdCall)]
 	private delegate int WindowProcedure(HWND__* hWnd, uint msg, uint wParam, int lParam);
@@ -124,7 +124,7 @@ internal unsafe partial class Module
 	/// Phase 0: loads the logo, the title and their sprite once and starts the title music, then
 	/// brings the logo in, its brightness (at 124) rising by 5 a frame until it is full.
 	/// </summary>
-	public static void ug(Starting* self)
+	public static void UpdateLogoFadeIn(Starting* self)
 	{
 		if (*((int*)self + 6) == 0)
 		{
@@ -147,7 +147,7 @@ internal unsafe partial class Module
 	/// <summary>
 	/// Phase 1: holds the logo for 60 frames, then its fade begins.
 	/// </summary>
-	public static void uh(Starting* self)
+	public static void UpdateLogoHold(Starting* self)
 	{
 		*((int*)self + 7) = *((int*)self + 7) + 1;
 		if (*((int*)self + 7) >= 60)
@@ -159,7 +159,7 @@ internal unsafe partial class Module
 	/// <summary>
 	/// Phase 3: shows the title until the decide key, Enter, is pressed, then its fade begins.
 	/// </summary>
-	public static void ui(Starting* self)
+	public static void UpdateTitle(Starting* self)
 	{
 		if ((Module.GetAsyncKeyState(13) & 32768) != 0)
 		{
@@ -170,7 +170,7 @@ internal unsafe partial class Module
 	/// <summary>
 	/// Phase 0 draws the logo at its brightness.
 	/// </summary>
-	public static void uj(Starting* self)
+	public static void DrawLogoFadeIn(Starting* self)
 	{
 		Module.DrawPicture(self, *(IDirect3DTexture9**)((nint)self + 16), *((int*)self + 31));
 	}
@@ -178,7 +178,7 @@ internal unsafe partial class Module
 	/// <summary>
 	/// Phases 1 and 2 draw the logo at its brightness less the fade value.
 	/// </summary>
-	public static void uk(Starting* self)
+	public static void DrawLogo(Starting* self)
 	{
 		Module.DrawPicture(self, *(IDirect3DTexture9**)((nint)self + 16), *((int*)self + 31) - *((int*)self + 19));
 	}
@@ -186,7 +186,7 @@ internal unsafe partial class Module
 	/// <summary>
 	/// Phases 3 and 4 draw the title at the brightness that phase 2 pins, less the fade value.
 	/// </summary>
-	public static void ul(Starting* self)
+	public static void DrawTitle(Starting* self)
 	{
 		Module.DrawPicture(self, *(IDirect3DTexture9**)((nint)self + 20), *((int*)self + 31) - *((int*)self + 19));
 	}
@@ -220,7 +220,7 @@ internal unsafe partial class Module
 	/// The music's update, every frame: once MCI reports it stopped, it plays again from the
 	/// start, so that it loops. A sound never played has no alias and is left alone.
 	/// </summary>
-	public static void sm(CSound* self)
+	public static void UpdateSound(CSound* self)
 	{
 		if (*(sbyte*)self != 0)
 		{

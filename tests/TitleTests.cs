@@ -55,8 +55,8 @@ public unsafe class TitleTests
 		Assert.Equal(0, *((int*)starting + 2));
 		frames = frames.Concat(Frames(starting, 1)).ToArray();
 		Assert.Equal("sprite data/title.bmp 00ffffff", frames.Last());
-		Assert.Equal(Module.oq, *((int*)starting + 2));
-		Assert.NotEqual(0, Module.oq);
+		Assert.Equal(Module.NextScene, *((int*)starting + 2));
+		Assert.NotEqual(0, Module.NextScene);
 		Module.Mci("close title", null, 0u);
 	}
 
@@ -65,7 +65,7 @@ public unsafe class TitleTests
 	{
 		CSound sound;
 		Module.memset(&sound, 0, 32u);
-		Module.sm(&sound);
+		Module.UpdateSound(&sound);
 		string file = Path.Combine(Path.GetTempPath(), "short.wav");
 		File.WriteAllBytes(file, WaveTests.Wave(1, new byte[0], 400));
 		sbyte* mode = stackalloc sbyte[16];
@@ -73,13 +73,13 @@ public unsafe class TitleTests
 		{
 			Module.PlaySound(&sound, (sbyte*)name, (sbyte*)alias);
 		}
-		Module.sm(&sound);
+		Module.UpdateSound(&sound);
 		Module.Mci("status short mode", mode, 16u);
 		Assert.Equal("playing", new string(mode));
 		Thread.Sleep(150);
 		Module.Mci("status short mode", mode, 16u);
 		Assert.Equal("stopped", new string(mode));
-		Module.sm(&sound);
+		Module.UpdateSound(&sound);
 		Module.Mci("status short mode", mode, 16u);
 		Assert.Equal("playing", new string(mode));
 		Module.Mci("close short", null, 0u);
