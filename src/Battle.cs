@@ -9,7 +9,7 @@ internal unsafe partial class Module
 	/// the motion is the short at 348, the mode the int at 344, and the motion time at 328 starts
 	/// again.
 	/// </summary>
-	public static void tt(int mesh, uint motion, uint mode)
+	public static void SetMotion(int mesh, uint motion, uint mode)
 	{
 		*(short*)((nint)mesh + 348) = (short)motion;
 		*(int*)((nint)mesh + 344) = (int)mode;
@@ -20,7 +20,7 @@ internal unsafe partial class Module
 	/// Marks slot i busy and stores the effect in its EFFECT record; the 30 records of 68 bytes
 	/// follow the 30 slot flags. The effect's frame count starts at 0.
 	/// </summary>
-	public static void rn(CEffect* self, IDirect3DTexture9* lpUseTex, D3DXVECTOR2 dTexSize, D3DXVECTOR2 dUsePos, D3DXVECTOR2 dUseSize, D3DXVECTOR3 First, D3DXVECTOR3 Second, uint i, uint EffectNo)
+	public static void SetEffect(CEffect* self, IDirect3DTexture9* lpUseTex, D3DXVECTOR2 dTexSize, D3DXVECTOR2 dUsePos, D3DXVECTOR2 dUseSize, D3DXVECTOR3 First, D3DXVECTOR3 Second, uint i, uint EffectNo)
 	{
 		*((int*)self + 2 + (int)i) = 1;
 		EFFECT* effect = (EFFECT*)((nint)self + 128 + (int)i * 68);

@@ -72,7 +72,7 @@ internal unsafe partial class Module
 	/// animation controller (at 316). Both fields are cleared, so a mesh that never had them is
 	/// destroyed without harm.
 	/// </summary>
-	public static void tv(SkinMesh* self)
+	public static void ReleaseSkinMesh(SkinMesh* self)
 	{
 		if (*((int*)self + 78) != 0)
 		{
@@ -90,7 +90,7 @@ internal unsafe partial class Module
 	/// of the frame that bears bone i's name under the root frame. A bone without such a frame
 	/// gives E_FAIL; a container without skin info is left as it is.
 	/// </summary>
-	public static int tx(SkinMesh* self, _D3DXMESHCONTAINER* pMeshContainerBase)
+	public static int SetupBoneMatrixPointersOnMesh(SkinMesh* self, _D3DXMESHCONTAINER* pMeshContainerBase)
 	{
 		void* skinInfo = *(void**)((nint)pMeshContainerBase + 28);
 		if (skinInfo == null)

@@ -694,7 +694,7 @@ internal unsafe partial class Module
 				if (*(short*)((nint)data + target * 92 + 56) <= 0)
 				{
 					*(short*)((nint)data + target * 92 + 56) = 0;
-					Module.tt(*(int*)((nint)data + target * 92 + 12), 3u, 2u);
+					Module.SetMotion(*(int*)((nint)data + target * 92 + 12), 3u, 2u);
 					if (*(byte*)((nint)data + target * 92 + 20) == 0)
 					{
 						*(short*)((nint)battle + 4000) = (short)(*(short*)((nint)battle + 4000) + 1);
@@ -818,7 +818,7 @@ internal unsafe partial class Module
 		{
 			if (*((int*)self + 2 + (int)i) == 0)
 			{
-				Module.rn(self, lpUseTex, dTexSize, dUsePos, dUseSize, First, Second, i, EffectNo);
+				Module.SetEffect(self, lpUseTex, dTexSize, dUsePos, dUseSize, First, Second, i, EffectNo);
 				break;
 			}
 		}
@@ -1138,7 +1138,7 @@ internal unsafe partial class Module
 
 	public static void DestroySkinMesh(SkinMesh* self)
 	{
-		Module.tv(self);
+		Module.ReleaseSkinMesh(self);
 	}
 
 	/// <summary>
@@ -1150,7 +1150,7 @@ internal unsafe partial class Module
 		_D3DXMESHCONTAINER* meshContainer = *(_D3DXMESHCONTAINER**)((nint)pFrame + 68);
 		if (meshContainer != null)
 		{
-			int hr = Module.tx(self, meshContainer);
+			int hr = Module.SetupBoneMatrixPointersOnMesh(self, meshContainer);
 			if (hr < 0)
 			{
 				return hr;

@@ -17,7 +17,8 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 24)] internal struct TLVERTEX_EF { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct UserAllocateHierarchy { }
 [StructLayout(LayoutKind.Sequential, Size = 144)] internal struct D3DXFRAME_DERIVED { }
-// A D3DX mesh container followed by its bone matrix pointer array (36), which tx fills.
+// A D3DX mesh container followed by its bone matrix pointer array (36), which
+// SetupBoneMatrixPointersOnMesh fills.
 [StructLayout(LayoutKind.Sequential, Size = 40)] internal struct D3DXMESHCONTAINER_DERIVED { }
 
 // Windows, C runtime and D3DX types at their 32-bit sizes.
