@@ -22,7 +22,7 @@ internal unsafe partial class Module
 	/// </summary>
 	public static void SetEffect(CEffect* self, IDirect3DTexture9* lpUseTex, D3DXVECTOR2 dTexSize, D3DXVECTOR2 dUsePos, D3DXVECTOR2 dUseSize, D3DXVECTOR3 First, D3DXVECTOR3 Second, uint i, uint EffectNo)
 	{
-		*((int*)self + 2 + (int)i) = 1;
+		*((int*)self + 2 + i) = 1;
 		EFFECT* effect = (EFFECT*)((nint)self + 128 + (int)i * 68);
 		*(IDirect3DTexture9**)effect = lpUseTex;
 		*(D3DXVECTOR2*)((nint)effect + 4) = dTexSize;

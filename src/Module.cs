@@ -375,8 +375,7 @@ internal unsafe partial class Module
 
 	public static float sqrtf(float _X)
 	{
-		float result = (float)Module.sqrt((double)_X);
-		return result;
+		return (float)Module.sqrt((double)_X);
 	}
 
 	[System.Runtime.CompilerServices.SpecialName]
@@ -441,8 +440,7 @@ internal unsafe partial class Module
 
 	public static float D3DXVec3Length(D3DXVECTOR3* pV)
 	{
-		float result = Module.sqrtf(*((float*)pV) * *((float*)pV) + *((float*)pV + 1) * *((float*)pV + 1) + *((float*)pV + 2) * *((float*)pV + 2));
-		return result;
+		return Module.sqrtf(*((float*)pV) * *((float*)pV) + *((float*)pV + 1) * *((float*)pV + 1) + *((float*)pV + 2) * *((float*)pV + 2));
 	}
 
 	/// <summary>
@@ -507,8 +505,7 @@ internal unsafe partial class Module
 
 	public static float atan2f(float _X, float _Y)
 	{
-		float result = (float)Module.atan2((double)_X, (double)_Y);
-		return result;
+		return (float)Module.atan2((double)_X, (double)_Y);
 	}
 
 	/// <summary>
@@ -516,8 +513,7 @@ internal unsafe partial class Module
 	/// </summary>
 	public static float atan2(float _Y, float _X)
 	{
-		float result = Module.atan2f(_Y, _X);
-		return result;
+		return Module.atan2f(_Y, _X);
 	}
 
 	public static float* Vector3ToFloatPointer(D3DXVECTOR3* vector)
@@ -585,7 +581,7 @@ internal unsafe partial class Module
 		}
 		else
 		{
-			red = (uint)(double)(*((float*)color) * 255f + 0.5f);
+			red = (uint)(*((float*)color) * 255f + 0.5f);
 		}
 		uint green;
 		if (*((float*)color + 1) >= 1f)
@@ -598,7 +594,7 @@ internal unsafe partial class Module
 		}
 		else
 		{
-			green = (uint)(double)(*((float*)color + 1) * 255f + 0.5f);
+			green = (uint)(*((float*)color + 1) * 255f + 0.5f);
 		}
 		uint blue;
 		if (*((float*)color + 2) >= 1f)
@@ -611,7 +607,7 @@ internal unsafe partial class Module
 		}
 		else
 		{
-			blue = (uint)(double)(*((float*)color + 2) * 255f + 0.5f);
+			blue = (uint)(*((float*)color + 2) * 255f + 0.5f);
 		}
 		uint alpha;
 		if (*((float*)color + 3) >= 1f)
@@ -624,7 +620,7 @@ internal unsafe partial class Module
 		}
 		else
 		{
-			alpha = (uint)(double)(*((float*)color + 3) * 255f + 0.5f);
+			alpha = (uint)(*((float*)color + 3) * 255f + 0.5f);
 		}
 		return alpha << 24 | red << 16 | green << 8 | blue;
 	}
@@ -664,15 +660,15 @@ internal unsafe partial class Module
 			// defence of 50 gives 10.
 			if (*(short*)((nint)atk + 1250) == 0)
 			{
-				damage = (int)(double)(*(short*)((nint)data + Action * 92 + 64) * *(float*)((nint)atk + 1228) - *(short*)((nint)data + target * 92 + 66));
+				damage = (int)(*(short*)((nint)data + Action * 92 + 64) * *(float*)((nint)atk + 1228) - *(short*)((nint)data + target * 92 + 66));
 			}
 			else if (*(short*)((nint)atk + 1250) == 1)
 			{
-				damage = (int)(double)(*(short*)((nint)data + Action * 92 + 68) * *(float*)((nint)atk + 1228) - *(short*)((nint)data + target * 92 + 70));
+				damage = (int)(*(short*)((nint)data + Action * 92 + 68) * *(float*)((nint)atk + 1228) - *(short*)((nint)data + target * 92 + 70));
 			}
 			else if (*(short*)((nint)atk + 1250) == 2)
 			{
-				damage = (int)(double)(*(short*)((nint)data + Action * 92 + 68) * *(float*)((nint)atk + 1228));
+				damage = (int)(*(short*)((nint)data + Action * 92 + 68) * *(float*)((nint)atk + 1228));
 			}
 			// Every hit deals, or every heal restores, at least 1 point. This also covers an
 			// unknown kind, which leaves the previous value, starting at 0.
@@ -762,50 +758,42 @@ internal unsafe partial class Module
 
 	public static float acosf(float _X)
 	{
-		float result = (float)Module.acos((double)_X);
-		return result;
+		return (float)Module.acos((double)_X);
 	}
 
 	public static float cosf(float _X)
 	{
-		float result = (float)Module.cos((double)_X);
-		return result;
+		return (float)Module.cos((double)_X);
 	}
 
 	public static float fabsf(float _X)
 	{
-		float result = (float)Module.fabs((double)_X);
-		return result;
+		return (float)Module.fabs((double)_X);
 	}
 
 	public static float sinf(float _X)
 	{
-		float result = (float)Module.sin((double)_X);
-		return result;
+		return (float)Module.sin((double)_X);
 	}
 
 	public static float cos(float _X)
 	{
-		float result = Module.cosf(_X);
-		return result;
+		return Module.cosf(_X);
 	}
 
 	public static float fabs(float _X)
 	{
-		float result = Module.fabsf(_X);
-		return result;
+		return Module.fabsf(_X);
 	}
 
 	public static float sin(float _X)
 	{
-		float result = Module.sinf(_X);
-		return result;
+		return Module.sinf(_X);
 	}
 
 	public static float D3DXVec3Dot(D3DXVECTOR3* pV1, D3DXVECTOR3* pV2)
 	{
-		float result = *((float*)pV1) * *((float*)pV2) + *((float*)pV1 + 1) * *((float*)pV2 + 1) + *((float*)pV1 + 2) * *((float*)pV2 + 2);
-		return result;
+		return *((float*)pV1) * *((float*)pV2) + *((float*)pV1 + 1) * *((float*)pV2 + 1) + *((float*)pV1 + 2) * *((float*)pV2 + 2);
 	}
 
 	/// <summary>
@@ -816,7 +804,7 @@ internal unsafe partial class Module
 	{
 		for (uint i = 0u; i < 30u; i++)
 		{
-			if (*((int*)self + 2 + (int)i) == 0)
+			if (*((int*)self + 2 + i) == 0)
 			{
 				Module.SetEffect(self, lpUseTex, dTexSize, dUsePos, dUseSize, First, Second, i, EffectNo);
 				break;
@@ -953,14 +941,12 @@ internal unsafe partial class Module
 
 	public static int ResetWaveSoundRead(CWaveSoundRead* self)
 	{
-		int result = Module.WaveStartDataRead((HMMIO__**)((nint)self + 4), (_MMCKINFO*)((nint)self + 8), (_MMCKINFO*)((nint)self + 28));
-		return result;
+		return Module.WaveStartDataRead((HMMIO__**)((nint)self + 4), (_MMCKINFO*)((nint)self + 8), (_MMCKINFO*)((nint)self + 28));
 	}
 
 	public static int ReadWaveSoundRead(CWaveSoundRead* self, uint nSizeToRead, byte* pbData, uint* pnSizeRead)
 	{
-		int result = Module.WaveReadFile(*(HMMIO__**)((nint)self + 4), nSizeToRead, pbData, (_MMCKINFO*)((nint)self + 8), pnSizeRead);
-		return result;
+		return Module.WaveReadFile(*(HMMIO__**)((nint)self + 4), nSizeToRead, pbData, (_MMCKINFO*)((nint)self + 8), pnSizeRead);
 	}
 
 	/// <summary>
@@ -1022,7 +1008,7 @@ internal unsafe partial class Module
 			// When the block is already aligned the shift is a full 16, never 0, so there is
 			// always a byte in front to hold the offset.
 			byte offset = (byte)(16 - ((nint)ptr & 15));
-			ptr += (int)offset;
+			ptr += offset;
 			*(ptr - 1) = offset;
 		}
 		return ptr;
@@ -1037,7 +1023,7 @@ internal unsafe partial class Module
 		if (memory != null)
 		{
 			byte* ptr = (byte*)memory;
-			ptr -= (int)(*(ptr - 1));
+			ptr -= *(ptr - 1);
 			Module.delete(ptr);
 		}
 	}

@@ -197,7 +197,7 @@ internal unsafe partial class Module
 	public static void DrawPicture(Starting* self, IDirect3DTexture9* texture, int alpha)
 	{
 		D3DXCOLOR color;
-		Module.ConstructColor(&color, 1f, 1f, 1f, (float)alpha / 255f);
+		Module.ConstructColor(&color, 1f, 1f, 1f, alpha / 255f);
 		ID3DXSprite* sprite = *(ID3DXSprite**)((nint)self + 24);
 		// ID3DXSprite: Begin (slot 8) with alpha blending, Draw (9), End (11).
 		((delegate* unmanaged[Stdcall]<ID3DXSprite*, uint, int>)(*(int*)(*(int*)sprite + 32)))(sprite, 16u);
