@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Security;
 
 internal unsafe partial class Module
@@ -24,12 +25,12 @@ internal unsafe partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int D3DXCreateFontA(IDirect3DDevice9* p0, int p1, uint p2, uint p3, uint p4, int p5, uint p6, uint p7, uint p8, uint p9, sbyte* p10, ID3DXFont** p11);
 
-	[System.Runtime.InteropServices.DllImport("msvcrt", EntryPoint = "malloc")]
+	[DllImport("msvcrt", EntryPoint = "malloc")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void* @new(uint p0);
 
-	[System.Runtime.InteropServices.DllImport("msvcrt", EntryPoint = "free")]
+	[DllImport("msvcrt", EntryPoint = "free")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void delete(void* p0);
@@ -38,7 +39,7 @@ internal unsafe partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern D3DXVECTOR3* D3DXVec3Normalize(D3DXVECTOR3* p0, D3DXVECTOR3* p1);
 
-	[System.Runtime.InteropServices.DllImport("msvcrt")]
+	[DllImport("msvcrt")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern double sqrt(double p0);
@@ -67,7 +68,7 @@ internal unsafe partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern D3DXMATRIX* D3DXMatrixLookAtLH(D3DXMATRIX* p0, D3DXVECTOR3* p1, D3DXVECTOR3* p2, D3DXVECTOR3* p3);
 
-	[System.Runtime.InteropServices.DllImport("msvcrt")]
+	[DllImport("msvcrt")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void* memset(void* p0, int p1, uint p2);
@@ -88,7 +89,7 @@ internal unsafe partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern D3DXVECTOR3* D3DXVec3Project(D3DXVECTOR3* p0, D3DXVECTOR3* p1, _D3DVIEWPORT9* p2, D3DXMATRIX* p3, D3DXMATRIX* p4, D3DXMATRIX* p5);
 
-	[System.Runtime.InteropServices.DllImport("msvcrt")]
+	[DllImport("msvcrt")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern double atan2(double p0, double p1);
@@ -169,7 +170,7 @@ internal unsafe partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static partial uint mmioAscend(HMMIO__* p0, _MMCKINFO* p1, uint p2);
 
-	[System.Runtime.InteropServices.DllImport("msvcrt")]
+	[DllImport("msvcrt")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void* memcpy(void* p0, void* p1, uint p2);
@@ -314,7 +315,7 @@ internal unsafe partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int D3DXCreateTextureFromFileA(IDirect3DDevice9* p0, sbyte* p1, IDirect3DTexture9** p2);
 
-	[System.Runtime.InteropServices.DllImport("msvcrt", EntryPoint = "malloc")]
+	[DllImport("msvcrt", EntryPoint = "malloc")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void* NewArray(uint p0);
@@ -323,7 +324,7 @@ internal unsafe partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int D3DXLoadMeshFromXA(sbyte* p0, uint p1, IDirect3DDevice9* p2, ID3DXBuffer** p3, ID3DXBuffer** p4, ID3DXBuffer** p5, uint* p6, ID3DXMesh** p7);
 
-	[System.Runtime.InteropServices.DllImport("msvcrt", EntryPoint = "free")]
+	[DllImport("msvcrt", EntryPoint = "free")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void DeleteArray(void* p0);
@@ -336,7 +337,7 @@ internal unsafe partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static partial void PostQuitMessage(int p0);
 
-	[System.Runtime.InteropServices.DllImport("msvcrt")]
+	[DllImport("msvcrt")]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern uint strlen(sbyte* p0);

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using System.Text.RegularExpressions;
 
 internal unsafe partial class Module
@@ -22,7 +23,7 @@ internal unsafe partial class Module
 		int bytesPerSecond = 0;
 		for (int at = 12; at + 8 <= file.Length; at += 8 + (BitConverter.ToInt32(file, at + 4) + 1) / 2 * 2)
 		{
-			string id = System.Text.Encoding.ASCII.GetString(file, at, 4);
+			string id = Encoding.ASCII.GetString(file, at, 4);
 			if (id == "fmt ")
 			{
 				bytesPerSecond = BitConverter.ToInt32(file, at + 16);
