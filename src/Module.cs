@@ -919,16 +919,14 @@ internal unsafe partial class Module
 	}
 
 	/// <summary>
-	/// The file and format block of an earlier open are closed and freed first, so the same reader
-	/// can be reopened on another file without leaking.
+	/// An earlier open is destroyed first, closing its file and freeing its format block, so the
+	/// same reader can be reopened on another file without leaking.
 	/// </summary>
 	public static int OpenWaveSoundRead(CWaveSoundRead* self, sbyte* strFilename)
 	{
 		if (*((int*)self) != 0)
 		{
-			Module.CloseWaveSoundRead(self);
-			Module.delete(*(tWAVEFORMATEX**)self);
-			*((int*)self) = 0;
+			Module.DestroyWaveSoundRead(self);
 		}
 		int result = Module.WaveOpenFile(strFilename, (HMMIO__**)((nint)self + 4), (tWAVEFORMATEX**)self, (_MMCKINFO*)((nint)self + 28));
 		// The reader is positioned on the data chunk only when the header parsed, so a failed open
